@@ -52,11 +52,13 @@ public class Globals : MonoBehaviour
     }
     IEnumerator FlashRedDotEverySecond()
     {
+        // Found once: Find returns no inactive object, so it could not find the dot while hidden.
+        GameObject reddot = GameObject.Find("/Canvas/cam ui/reddot");
         while (true)
         {
             yield return new WaitForSeconds(0.7f);
             // Toggles every 0.7 s, so a full on-off cycle takes 1.4 s.
-            GameObject.Find("/Canvas/cam ui/reddot").SetActive(!GameObject.Find("/Canvas/cam ui/reddot").activeSelf);
+            reddot.SetActive(!reddot.activeSelf);
         }
     }
 }
