@@ -181,7 +181,7 @@ public static class Host
         fade.player = player.transform;
         fade.flashlight = flashlight;
 
-        var slenderObject = Obj("Slenderman", 1000, 1000, 1000);
+        var slenderObject = Obj("Slenderman", 1000, 1000, 1000, null, 2);
         Box(slenderObject, 1, 2, 1, true).center = new Vector3(0, 1, 0);
         var slender = slenderObject.AddComponent<SlendermanEnemy>();
         slender.hero = player.transform;

@@ -115,12 +115,12 @@ public class PlayerTests
         for (int i = 1; i <= 4; i++)
         {
             Assert.True(Get<Image>("/Canvas/cassette prompt").enabled);
+            if (i == 4) slender.isActivated = true;
             Do("press E");
             Assert.Equal(i, Count("Cassette pogned!"));
             Assert.Equal(1, Count($"play cassette {i}: cassette {i}"));
             Assert.Equal(-50f, At($"/cassette {i}").position.y);
             Assert.False(Get<Image>("/Canvas/cassette prompt").enabled);
-            if (i == 3) slender.isActivated = true;
             if (i < 4) Walk(2);
         }
         var globals = Get<Globals>("/Globals");
