@@ -42,7 +42,7 @@ public static class Host
                 case "axis": Input.SetAxis(w[1], F(2)); break;
                 case "mouse": Input.SetAxis("Mouse X", F(1)); Input.SetAxis("Mouse Y", F(2)); Engine.Frame(); break;
                 case "wait": for (int i = (int)Math.Round(F(1) / Engine.Step); i > 0 && !Engine.quit; i--) Engine.Frame(); break;
-                case "show": Show(line.Substring(5).Trim()); break;
+                case "show": Show(string.Join(" ", w.Skip(1))); break;
                 case null: break;
                 default: throw new FormatException();
             }
