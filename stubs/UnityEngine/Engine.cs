@@ -10,6 +10,8 @@ namespace UnityEngine
     public static class Engine
     {
         public const float Step = 0.02f;
+        // Lets a delay of whole frames fire on the frame it names, despite float rounding.
+        const double Slack = 1e-6;
         static long frame;
         public static double time => frame * (double)Step;
         public static bool quit;
@@ -24,7 +26,7 @@ namespace UnityEngine
         internal class Timer
         {
             public readonly MonoBehaviour owner; public readonly string method; public double next; public readonly float rate;
-            public Timer(MonoBehaviour owner, string method, double next, float rate) { this.owner = owner; this.method = method; this.next = next - 1e-6; this.rate = rate; }
+            public Timer(MonoBehaviour owner, string method, double next, float rate) { this.owner = owner; this.method = method; this.next = next - Slack; this.rate = rate; }
         }
         class Routine { public MonoBehaviour owner; public IEnumerator it; public double wake; }
 
@@ -100,7 +102,7 @@ namespace UnityEngine
                 Print($"{e.GetType().Name} in {r.owner.GetType().Name} coroutine: {e.Message}");
                 return false;
             }
-            r.wake = r.it.Current is WaitForSeconds w ? time + w.seconds - 1e-6 : time + Step / 2;
+            r.wake = r.it.Current is WaitForSeconds w ? time + w.seconds - Slack : time + Step / 2;
             return true;
         }
 

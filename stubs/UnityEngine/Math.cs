@@ -65,9 +65,10 @@ namespace UnityEngine
             get
             {
                 Vector3 f = this * Vector3.forward, u = this * Vector3.up, r = this * Vector3.right;
+                bool straightUpOrDown = MathF.Abs(f.y) > 0.9999f;
                 float x = MathF.Asin(Mathf.Clamp(-f.y, -1f, 1f));
-                float y = MathF.Abs(f.y) > 0.9999f ? MathF.Atan2(-r.z, r.x) : MathF.Atan2(f.x, f.z);
-                float z = MathF.Abs(f.y) > 0.9999f ? 0 : MathF.Atan2(r.y, u.y);
+                float y = straightUpOrDown ? MathF.Atan2(-r.z, r.x) : MathF.Atan2(f.x, f.z);
+                float z = straightUpOrDown ? 0 : MathF.Atan2(r.y, u.y);
                 return new Vector3(Wrap(x), Wrap(y), Wrap(z));
             }
         }

@@ -29,12 +29,12 @@ namespace UnityEngine
         public void Move(Vector3 motion)
         {
             Vector3 p = transform.position + motion;
-            float feet = transform.position.y - bounds.min.y;
+            float bottom = bounds.min.y, feet = transform.position.y - bottom;
             isGrounded = false;
             if (motion.y <= 0)
                 foreach (var b in Engine.Active<Collider>().Where(c => !c.isTrigger && !ReferenceEquals(c, this)).Select(c => c.bounds))
                     if (p.x >= b.min.x && p.x <= b.max.x && p.z >= b.min.z && p.z <= b.max.z
-                        && b.max.y <= bounds.min.y + 0.01f && p.y - feet <= b.max.y)
+                        && b.max.y <= bottom + 0.01f && p.y - feet <= b.max.y)
                     {
                         p.y = b.max.y + feet;
                         isGrounded = true;
