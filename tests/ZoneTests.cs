@@ -57,10 +57,11 @@ public class ZoneTests
     {
         Game();
         var slender = Get<SlendermanEnemy>("/Slenderman");
-        slender.isActivated = true;
         Lens().intensity.value = 25;
         Turn(-90);
-        Do("axis Vertical 1");
+        // Activated after his first teleport (1 s in), so he stays parked out of view until the zone.
+        Do("axis Vertical 1", "wait 1.1");
+        slender.isActivated = true;
         Until("Slenderman deactivated", 5);
         slender.wasInView = true;
         Do("axis Vertical 0", "wait 0.16");
