@@ -56,6 +56,8 @@ public class Door : MonoBehaviour
                             alreadyOpened = true;
                         }
                     }
+                    else
+                        doorMessage.enabled = false;
                 }
                 else
                 {

@@ -72,6 +72,9 @@ public class PlayerTests
         Game();
         Walk(0.4f);
         Assert.True(Get<Image>("/Canvas/door prompt").enabled);
+        Turn(0, -60);
+        Assert.False(Get<Image>("/Canvas/door prompt").enabled);
+        Turn(0, 60);
         Do("press E", "wait 1", "press E");
         Assert.Equal(1, Count("play door: ahCaliss"));
         Do("wait 1.9");
