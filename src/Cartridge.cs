@@ -76,6 +76,7 @@ public class Cartridge : MonoBehaviour
     {
         if (isCollected)
             return;
+        isCollected = true;
 
         // cartID must be 1 to 4. Any other value sets no cassette flag but still moves the object
         // away.
