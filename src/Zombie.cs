@@ -3,15 +3,19 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// The first trigger entry only arms it; every later entry drops it to y=0.4 and starts a lunge.
+/// The player's first trigger entry only arms it; every later entry outside a lunge drops it to
+/// y=0.4 and starts one.
 /// </summary>
 public class Zombie : MonoBehaviour
 {
     public bool eventTriggered = false;
+    private bool isLunging = false;
     void OnTriggerEnter(Collider other)
     {
-        // Any collider counts, not just the player, and each re-entry starts another lunge, so
-        // overlapping coroutines can fight over the position.
+        // Only the player counts, and an entry during a lunge starts no second one, so no two
+        // coroutines fight over the position.
+        if (!other.CompareTag("Player") || isLunging)
+            return;
         if (eventTriggered == false )
         {
             eventTriggered = true;
@@ -31,6 +35,7 @@ public class Zombie : MonoBehaviour
         // Assumes an AudioSource on the same object; without one this throws and the lunge never
         // runs.
         GetComponent<AudioSource>().Play();
+        isLunging = true;
 
         // Get the original position of the zombie
         Vector3 originalPosition = transform.position;
@@ -56,5 +61,6 @@ public class Zombie : MonoBehaviour
 
         // Ensure the zombie reaches the forward position at the end
         transform.position = forwardPosition;
+        isLunging = false;
     }
 }
