@@ -69,6 +69,10 @@ public class SlendermanEnemy : MonoBehaviour
         {
             // Repeated every frame, which also undoes any teleport made before activation.
             transform.position = new Vector3(1000, 1000, 1000); // Move enemy out of sight when not activated
+            // Parked away counts as going out of view, so the distortion stops with the enemy.
+            if (wasInView && lensDistortion != null)
+                lensDistortion.intensity.value = 0f;
+            wasInView = false;
             return;
         }
 
