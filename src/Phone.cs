@@ -41,7 +41,7 @@ public class Phone : MonoBehaviour
                     // since raycasts skip disabled colliders.
                     if (Input.GetKeyDown(KeyCode.E))
                     {
-                        currentLookedAt.OnCartCollected();
+                        currentLookedAt.OnPhoneCollected();
                     }
                 }
                 else if (currentLookedAt != null)  // On regarde plus un téléphone
@@ -70,7 +70,7 @@ public class Phone : MonoBehaviour
             keyPromptImage.enabled = false;
     }
 
-    void OnCartCollected()
+    void OnPhoneCollected()
     {
         if (keyCollectSound != null)
             keyCollectSound.Play();
