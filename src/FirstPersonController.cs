@@ -106,8 +106,8 @@ public class FirstPersonController : MonoBehaviour
             RaycastHit hit;
             // Measured from the transform. With controller height 2, the ray reaches 1.5 units
             // down.
-            float sphereCastRadius = controller.height / 2 + 0.5f;
-            if (Physics.Raycast(transform.position, Vector3.down, out hit, sphereCastRadius))
+            float rayDistance = controller.height / 2 + 0.5f;
+            if (Physics.Raycast(transform.position, Vector3.down, out hit, rayDistance))
             {
                 // On slopes steeper than slopeLimit, the player is pushed downward and along the
                 // normal's horizontal part, away from the slope.
