@@ -122,7 +122,6 @@ public class Door : MonoBehaviour
         };
         // The integer Random.Range excludes its maximum, so every index from 0 to Length - 1 can
         // be picked.
-        var x = Random.Range(0, positions.Length);
-        key.transform.position = positions[x];
+        key.transform.position = positions[Random.Range(0, positions.Length)];
     }
 }
